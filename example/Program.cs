@@ -106,7 +106,7 @@ static class Program
 
         scrollview = new Scrollview(new Rect(0, 500, 400, 80), new Vector2(100, 40), new Texture2D());
         scrollview.Push(new MyButton(new Rect(0, 0, 100, 40), "Red", false, null));
-        scrollview.Push(new MyButton(new Rect(0, 0, 120, 60), "Blue", false, null));
+        scrollview.Push(new MyButton(new Rect(100, 0, 120, 60), "Blue", false, null));
     }
 
     static void Send(string message)

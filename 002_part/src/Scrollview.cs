@@ -43,7 +43,7 @@ public class Scrollview{
 	
 	public virtual void Pop()
 	{
-		buttonManager.Remove(buttonManager.Buttons.Length);
+		buttonManager.Remove(buttonManager.Buttons.Length - 1);
 	}
 	
 	public virtual void Update()
@@ -53,6 +53,8 @@ public class Scrollview{
 		// The returned scroll position is kept so it persists across frames. GUI calls only work
 		// during OnGUI.
 		scrollPos = GUI.BeginScrollView(drawRect, scrollPos, otherRect);
+		
+		buttonManager.Draw();
 		
 		GUI.EndScrollView();
 	}
