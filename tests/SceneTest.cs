@@ -14,6 +14,10 @@ public abstract class SceneTest
         Input.acceleration = new Vector3();
         Input.axes.Clear();
         GUI.drawn.Clear();
+        GUI.color = new Color(1, 1, 1, 1);
+        MyInput.b_usingMouse = false;
+        MyInputCS.b_usingMouse = false;
+        MyInputBehavior.doLateInput = null;
         Screen.width = 960;
         Screen.height = 640;
         Time.deltaTime = 0.02f;
@@ -24,6 +28,29 @@ public abstract class SceneTest
         GameObject g = new GameObject(name);
         g.transform.position = new Vector3(x, y, z);
         return g;
+    }
+
+    protected static GameObject MainCamera(float x = 0, float y = 0, float z = -10)
+    {
+        GameObject cam = Make("Main Camera", x, y, z);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        return cam;
+    }
+
+    // The device's tracked input for the buttons: the main camera and the MyInput object.
+    protected static void InputObject()
+    {
+        MainCamera();
+        Make("Input").AddComponent<MyInput>();
+    }
+
+    // The camera scripts' input: MyInputBehavior on a camera of its own.
+    protected static GameObject InputCamera()
+    {
+        GameObject cam = Make("Input Camera");
+        cam.AddComponent<MyInputBehavior>().cam = cam.AddComponent<Camera>();
+        return cam;
     }
 
     protected static void Send(string message)
@@ -44,6 +71,7 @@ public abstract class SceneTest
             Send("FixedUpdate");
             Send("Update");
             Send("LateUpdate");
+            GUI.drawn.Clear();
             Send("OnGUI");
         }
     }
@@ -56,5 +84,22 @@ public abstract class SceneTest
     protected static void Touches(params Touch[] touches)
     {
         Input.touches = touches;
+    }
+
+    // One finger at a GUI point (origin top-left) for a frame.
+    protected static void Touch(float x, float guiY, TouchPhase phase, int id = 0)
+    {
+        Touches(Finger(id, x, Screen.height - guiY, phase));
+        Frame();
+    }
+
+    // Down, held for some frames, then lifted, at a GUI point.
+    protected static void Tap(float x, float guiY, int heldFrames = 0, int id = 0)
+    {
+        Touch(x, guiY, TouchPhase.Began, id);
+        for (int i = 0; i < heldFrames; i++) Touch(x, guiY, TouchPhase.Stationary, id);
+        Touch(x, guiY, TouchPhase.Ended, id);
+        Touches();
+        Frame();
     }
 }
