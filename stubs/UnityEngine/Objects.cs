@@ -74,7 +74,6 @@ namespace UnityEngine
         public GameObject gameObject;
 
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
         public Animation animation { get { return gameObject.GetComponent<Animation>(); } }
         public AudioSource audio { get { return gameObject.GetComponent<AudioSource>(); } }
