@@ -12,8 +12,6 @@ static class Program
     static WheelAlignment_Script[] wheels;
     static Scrollview scrollview;
 
-    static T Add<T>(GameObject g) where T : Component { return g.AddComponent<T>(); }
-
     static GameObject Make(string name, float x, float y, float z, Transform parent = null)
     {
         GameObject g = new GameObject(name);
@@ -24,29 +22,29 @@ static class Program
 
     static void BuildScene()
     {
-        Add<MyInput>(Make("MyInput", 0, 0, 0));
+        Make("MyInput", 0, 0, 0).AddComponent<MyInput>();
 
         mainCam = Make("Main Camera", 0, 5, -10);
         mainCam.tag = "MainCamera";
-        Add<Camera>(mainCam);
-        Add<PerformanceTweak>(mainCam);
+        mainCam.AddComponent<Camera>();
+        mainCam.AddComponent<PerformanceTweak>();
 
         car = Make("Car", 0, 0.5f, 0);
-        Add<Rigidbody>(car);
-        Add<AudioSource>(car);
-        Add<Animation>(car);
+        car.AddComponent<Rigidbody>();
+        car.AddComponent<AudioSource>();
+        car.AddComponent<Animation>();
         WheelCollider[] colliders = new WheelCollider[4];
         wheels = new WheelAlignment_Script[4];
         string[] names = { "FrontLeft", "FrontRight", "BackLeft", "BackRight" };
         for (int i = 0; i < 4; i++)
         {
             float x = i % 2 == 0 ? -0.8f : 0.8f, z = i < 2 ? 1.2f : -1.2f;
-            colliders[i] = Add<WheelCollider>(Make(names[i] + "Collider", x, 0.5f, z, car.transform));
-            wheels[i] = Add<WheelAlignment_Script>(Make(names[i] + "Wheel", x, 0.5f, z, car.transform));
+            colliders[i] = Make(names[i] + "Collider", x, 0.5f, z, car.transform).AddComponent<WheelCollider>();
+            wheels[i] = Make(names[i] + "Wheel", x, 0.5f, z, car.transform).AddComponent<WheelAlignment_Script>();
             wheels[i].CorrespondingCollider = colliders[i];
-            wheels[i].slipEmitter = Add<ParticleEmitter>(wheels[i].gameObject);
+            wheels[i].slipEmitter = wheels[i].gameObject.AddComponent<ParticleEmitter>();
         }
-        carScript = Add<PlayerCar_Script>(car);
+        carScript = car.AddComponent<PlayerCar_Script>();
         carScript.FrontLeftWheel = colliders[0];
         carScript.FrontRightWheel = colliders[1];
         carScript.BackLeftWheel = colliders[2];
@@ -69,40 +67,40 @@ static class Program
         carScript.backWheelParent = car.transform;
 
         GameObject ground = Make("Ground", -50, 0, -50);
-        Add<BoxCollider>(ground);
+        ground.AddComponent<BoxCollider>();
         DynamicGrid.DynamicCreatePlane(10, 10, 100, 100, ground);
 
-        Add<SmoothFollow>(mainCam).target = car.transform;
+        mainCam.AddComponent<SmoothFollow>().target = car.transform;
 
         orbitCam = Make("Orbit Camera", 0, 3, -5);
-        MyInputBehavior inputBehavior = Add<MyInputBehavior>(orbitCam);
-        inputBehavior.cam = Add<Camera>(orbitCam);
-        Add<RotateCamAtOrigin>(orbitCam).TargetLookAt = car.transform;
+        MyInputBehavior inputBehavior = orbitCam.AddComponent<MyInputBehavior>();
+        inputBehavior.cam = orbitCam.AddComponent<Camera>();
+        orbitCam.AddComponent<RotateCamAtOrigin>().TargetLookAt = car.transform;
 
         followCam = Make("Follow Camera", 0, 2, -3);
-        Add<Camera>(followCam);
-        Add<CameraFollow>(followCam);
+        followCam.AddComponent<Camera>();
+        followCam.AddComponent<CameraFollow>();
         CameraFollow.trans = car.transform;
 
-        Add<Billboard>(Make("Sign", 5, 2, 5));
+        Make("Sign", 5, 2, 5).AddComponent<Billboard>();
 
         nearWater = Make("NearWater", 0, 0, 30);
         farWater = Make("FarWater", 0, 0, 30);
-        Add<MeshRenderer>(nearWater);
-        Add<MeshRenderer>(farWater);
+        nearWater.AddComponent<MeshRenderer>();
+        farWater.AddComponent<MeshRenderer>();
         trigger = Make("WaterTrigger", 0, 0, 30);
-        Add<BoxCollider>(trigger).size = new Vector3(20, 4, 20);
-        ShowOnlyOneWaterObject water = Add<ShowOnlyOneWaterObject>(trigger);
+        trigger.AddComponent<BoxCollider>().size = new Vector3(20, 4, 20);
+        ShowOnlyOneWaterObject water = trigger.AddComponent<ShowOnlyOneWaterObject>();
         water.nearWaterObject = nearWater;
         water.farWaterObject = farWater;
 
         GameObject hud = Make("Hud", 0, 0, 0);
-        Add<GUIText>(hud).pixelOffset = new Vector2(100, 50);
-        Add<GUITexture>(hud).pixelInset = new Rect(10, 20, 64, 32);
-        Add<RescaleGUI>(hud);
+        hud.AddComponent<GUIText>().pixelOffset = new Vector2(100, 50);
+        hud.AddComponent<GUITexture>().pixelInset = new Rect(10, 20, 64, 32);
+        hud.AddComponent<RescaleGUI>();
 
-        Add<Tilt>(Make("Tilted", 0, 1, 10)).origin = Make("TiltOrigin", 0, 0, 10).transform;
-        Add<Fly>(Make("Flyer", 0, 10, 0));
+        Make("Tilted", 0, 1, 10).AddComponent<Tilt>().origin = Make("TiltOrigin", 0, 0, 10).transform;
+        Make("Flyer", 0, 10, 0).AddComponent<Fly>();
 
         scrollview = new Scrollview(new Rect(0, 500, 400, 80), new Vector2(100, 40), new Texture2D());
         scrollview.Push(new MyButton(new Rect(0, 0, 100, 40), "Red", false, null));

@@ -32,7 +32,7 @@ public class ButtonTests : SceneTest
     // Each frame the device is read, then the buttons are polled.
     void Step(float x, float guiY, TouchPhase phase)
     {
-        Touch(x, guiY, phase);
+        TouchAt(x, guiY, phase);
         manager.Update();
     }
 

@@ -58,19 +58,19 @@ public class CarTests : SceneTest
     {
         BuildCar();
         backLeft.rpm = backRight.rpm = 100;
-        Touch(GasX, GasY, TouchPhase.Began);
-        Touch(GasX, GasY, TouchPhase.Stationary);
+        TouchAt(GasX, GasY, TouchPhase.Began);
+        TouchAt(GasX, GasY, TouchPhase.Stationary);
         Assert.Equal(200, backLeft.motorTorque);
         Assert.Equal(200, backRight.motorTorque);
         Assert.Equal("DriveLoop", car.animation.playing);
-        Touch(GasX, GasY, TouchPhase.Ended);
+        TouchAt(GasX, GasY, TouchPhase.Ended);
         Touches();
         Frame();
         Assert.Equal(0, backLeft.motorTorque);
 
         car.CurrentGear = 1;
-        Touch(GasX, BackY, TouchPhase.Began, 1);
-        Touch(GasX, BackY, TouchPhase.Stationary, 1);
+        TouchAt(GasX, BackY, TouchPhase.Began, 1);
+        TouchAt(GasX, BackY, TouchPhase.Stationary, 1);
         Assert.Equal(-300, backRight.motorTorque);
     }
 
@@ -79,15 +79,15 @@ public class CarTests : SceneTest
     {
         BuildCar();
         car.rigidbody.velocity = new Vector3(0, 0, 30);
-        Touch(LeftX, SteerY, TouchPhase.Began);
-        Touch(LeftX, SteerY, TouchPhase.Stationary);
+        TouchAt(LeftX, SteerY, TouchPhase.Began);
+        TouchAt(LeftX, SteerY, TouchPhase.Stationary);
         Assert.Equal(-17.5f, frontLeft.steerAngle);
         Assert.Equal("DriveLeft", car.animation.playing);
-        Touch(LeftX, SteerY, TouchPhase.Ended);
+        TouchAt(LeftX, SteerY, TouchPhase.Ended);
 
         car.rigidbody.velocity = new Vector3(0, 0, 3);
-        Touch(RightX, SteerY, TouchPhase.Began, 1);
-        Touch(RightX, SteerY, TouchPhase.Stationary, 1);
+        TouchAt(RightX, SteerY, TouchPhase.Began, 1);
+        TouchAt(RightX, SteerY, TouchPhase.Stationary, 1);
         Assert.Equal(35, frontLeft.steerAngle);
     }
 
@@ -141,8 +141,8 @@ public class CarTests : SceneTest
         PlayerCar_Script.bEnabled = false;
         backLeft.motorTorque = 50;
         frontLeft.steerAngle = 20;
-        Touch(GasX, GasY, TouchPhase.Began);
-        Touch(GasX, GasY, TouchPhase.Stationary);
+        TouchAt(GasX, GasY, TouchPhase.Began);
+        TouchAt(GasX, GasY, TouchPhase.Stationary);
         Assert.True(car.rigidbody.isKinematic);
         Assert.Equal(0, backLeft.motorTorque);
         Assert.Equal(0, frontLeft.steerAngle);

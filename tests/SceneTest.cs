@@ -87,7 +87,7 @@ public abstract class SceneTest
     }
 
     // One finger at a GUI point (origin top-left) for a frame.
-    protected static void Touch(float x, float guiY, TouchPhase phase, int id = 0)
+    protected static void TouchAt(float x, float guiY, TouchPhase phase, int id = 0)
     {
         Touches(Finger(id, x, Screen.height - guiY, phase));
         Frame();
@@ -96,9 +96,9 @@ public abstract class SceneTest
     // Down, held for some frames, then lifted, at a GUI point.
     protected static void Tap(float x, float guiY, int heldFrames = 0, int id = 0)
     {
-        Touch(x, guiY, TouchPhase.Began, id);
-        for (int i = 0; i < heldFrames; i++) Touch(x, guiY, TouchPhase.Stationary, id);
-        Touch(x, guiY, TouchPhase.Ended, id);
+        TouchAt(x, guiY, TouchPhase.Began, id);
+        for (int i = 0; i < heldFrames; i++) TouchAt(x, guiY, TouchPhase.Stationary, id);
+        TouchAt(x, guiY, TouchPhase.Ended, id);
         Touches();
         Frame();
     }
