@@ -28,11 +28,6 @@ public class CameraTests : SceneTest
         Frame(100);
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 0.05f, expected + " ~ " + actual);
-    }
-
     [Fact]
     public void SmoothFollowSettlesBehindAndAboveTheTarget()
     {

@@ -102,4 +102,9 @@ public abstract class SceneTest
         Touches();
         Frame();
     }
+
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 0.01f, expected + " ~ " + actual);
+    }
 }

@@ -4,11 +4,6 @@ using Xunit;
 
 public class SceneryTests : SceneTest
 {
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 0.01f, expected + " ~ " + actual);
-    }
-
     [Fact]
     public void BillboardFacesTheMainCamera()
     {
