@@ -63,8 +63,9 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
             {
+                if (!(c is MonoBehaviour)) continue;
                 MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (c is MonoBehaviour && m != null) m.Invoke(c, null);
+                if (m != null) m.Invoke(c, null);
             }
         }
     }
