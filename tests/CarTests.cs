@@ -75,6 +75,23 @@ public class CarTests : SceneTest
     }
 
     [Fact]
+    public void ReversingPlaysBackwardOnTheGroundAndIdleInTheAir()
+    {
+        BuildCar();
+        BoxCollider ground = Make("Ground").AddComponent<BoxCollider>();
+        ground.size = new Vector3(10, 0, 10);
+        backLeft.rpm = backRight.rpm = -100;
+        TouchAt(GasX, BackY, TouchPhase.Began);
+        TouchAt(GasX, BackY, TouchPhase.Stationary);
+        Assert.Equal("Backward", car.animation.playing);
+
+        ground.enabled = false;
+        TouchAt(GasX, BackY, TouchPhase.Stationary);
+        TouchAt(GasX, BackY, TouchPhase.Stationary);
+        Assert.Equal("idle", car.animation.playing);
+    }
+
+    [Fact]
     public void SteeringShrinksWithSpeed()
     {
         BuildCar();
@@ -174,6 +191,7 @@ public class WheelTests : SceneTest
         Assert.Equal(0.3f, wheel.transform.position.y, 4);
         Assert.Equal(7.2f, wheel.GetRotationValue(), 4);
         Assert.Equal(new Vector3(0, 0, 0), WheelAlignment_Script.moveDist);
+        Assert.True(wheel.IsOnGround());
     }
 
     [Fact]
@@ -182,6 +200,7 @@ public class WheelTests : SceneTest
         WheelAlignment_Script wheel = Wheel(5);
         Frame();
         Assert.Equal(4.8f, wheel.transform.position.y, 4);
+        Assert.False(wheel.IsOnGround());
     }
 
     [Fact]

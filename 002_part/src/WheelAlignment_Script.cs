@@ -26,7 +26,7 @@ It also stores the rotation value that it applies to the wheel and if the wheel 
 
     void Update()
     {
-        onGround = true;
+        onGround = false;
         if(slipEmitter)
             slipEmitter.emit = false;
 
