@@ -28,7 +28,7 @@ public class InputTests : SceneTest
     }
 
     [Fact]
-    public void ReleasedSlotIsRetakenBySameFingerAndGoneFingerKeepsItsPoint()
+    public void ReleasedSlotIsFreedForANewFingerAndGoneFingerKeepsItsPoint()
     {
         InputObject();
         Begin();
@@ -41,10 +41,32 @@ public class InputTests : SceneTest
 
         Touches(Finger(5, 50, 50), Finger(3, 300, 300));
         Frame();
-        Assert.Equal(new[] { 3, 4, 5, -1, -1 }, MyInput.n_fingerIDs);
+        Assert.Equal(new[] { 5, 4, 3, -1, -1 }, MyInput.n_fingerIDs);
         Assert.True(MyInput.g_KeyDown[0]);
-        Assert.Equal(new Vector2(300, 300), MyInput.g_ScreenPoint[0]);
+        Assert.Equal(new Vector2(50, 50), MyInput.g_ScreenPoint[0]);
         Assert.Equal(new Vector2(250, 260), MyInput.g_ScreenPoint[1]);
+    }
+
+    [Fact]
+    public void MouseRaysHitWhatIsUnderThePointerAndATouchEndsMouseUse()
+    {
+        MainCamera();
+        GameObject box = Make("Box", 0, 2, 0);
+        box.AddComponent<BoxCollider>().size = new Vector3(4, 4, 2);
+        GameObject input = Make("Input");
+        input.AddComponent<MyInput>();
+        Begin();
+        Input.mousePosition = new Vector3(480, 480, 0);
+        input.SendMessage("OnMouseDown");
+        Frame();
+        Assert.Same(box.GetComponent<BoxCollider>(), MyInput.g_CollisionHit[0].collider);
+        Assert.Equal(new Vector2(480, 160), MyInput.GetInputLocation(0));
+
+        input.SendMessage("OnMouseUp");
+        Frame();
+        Touches(Finger(4, 100, 100));
+        Frame();
+        Assert.Equal(new Vector2(100, 100), MyInput.g_ScreenPoint[0]);
     }
 
     [Fact]
@@ -77,6 +99,10 @@ public class InputTests : SceneTest
         cam.SendMessage("OnMouseUp");
         Frame();
         Assert.False(MyInputCS.g_KeyDown[0] || MyInputCS.g_KeyDrag[0]);
+
+        Touches(Finger(1, 300, 400));
+        Frame();
+        Assert.Equal(new Vector2(300, 400), MyInputCS.GetInputLocation(0));
     }
 
     [Fact]

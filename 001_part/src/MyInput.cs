@@ -79,6 +79,9 @@ public class MyInput : MonoBehaviour
             // current values, otherwise GetInputLocationDiff would always return zero.
             g_KeyDownPrev[i] = g_KeyDown[i];
             g_ScreenPointPrev[i] = g_ScreenPoint[i];
+            // A slot that was up through last frame frees its finger id for a new touch; MyButton
+            // has already seen its release then.
+            if (!g_KeyDown[i]) n_fingerIDs[i] = -1;
         }
         CheckInput();
         var maxInputs = g_MaxInputs;
@@ -108,6 +111,9 @@ public class MyInput : MonoBehaviour
     public virtual void CheckInput()
     {
         int touchCount = Input.touchCount;
+        // A touch ends mouse use, so touches are tracked again after a mouse press, including one
+        // simulated from a touch.
+        if (touchCount > 0) b_usingMouse = false;
         // Touches past g_MaxInputs are skipped, so at most five contacts are tracked.
         for (int i = 0; i < touchCount && i < g_MaxInputs; i++)
         {
@@ -116,8 +122,8 @@ public class MyInput : MonoBehaviour
             CheckTouchEnded(i);
         }
         
-        // Clears every slot only when no touch is active and the mouse has never been used; once
-        // b_usingMouse is set it is never cleared, so this reset stops running.
+        // Clears every slot only when no touch is active and the mouse is not in use; b_usingMouse
+        // stays set until a touch arrives.
         if (!b_usingMouse && Input.touchCount == 0)
         {
             var maxInputs = g_MaxInputs;
@@ -219,22 +225,20 @@ public class MyInput : MonoBehaviour
         }
         else
         {
-            // The mouse y is flipped here (Screen.height minus y), while touch positions are
-            // stored as Unity reports them, so the two sources keep opposite y conventions in
-            // g_ScreenPoint.
-            g_ScreenPoint[i] = new Vector2(Input.mousePosition.x, UnityEngine.Screen.height - Input.mousePosition.y);
+            // Stored as Unity reports it, origin bottom-left like the touch positions, so the
+            // raycast in CollectData hits the point under the mouse.
+            g_ScreenPoint[i] = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         }
     }
 
     public static Vector2 GetInputLocation(object ind)
     {
-        // Flips y back for touch but not for mouse; both branches return the same convention
-        // because SetScreenPoint stored them flipped differently. Example: height 800, touch y 100
-        // is stored as 100 and returned as 700.
+        // Flips y for mouse and touch alike, both stored bottom-left, so y counts from the top.
+        // Example: height 800, touch y 100 is stored as 100 and returned as 700.
         return b_usingMouse
             ? new Vector2(
                 g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x,
-                g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y)
+                UnityEngine.Screen.height - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y)
             : new Vector2(
                 g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x,
                 UnityEngine.Screen.height - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y);
@@ -246,12 +250,12 @@ public class MyInput : MonoBehaviour
         {
             return new Vector2(
                 g_ScreenPointPrev[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x, 
-                g_ScreenPointPrev[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y);
+                UnityEngine.Screen.height - g_ScreenPointPrev[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y - (UnityEngine.Screen.height - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y));
         }
         else
         {
-            // The two Screen.height terms cancel, so this works out to current y minus previous y:
-            // the sign is reversed compared with the mouse branch.
+            // The two Screen.height terms cancel, so this works out to current y minus previous y,
+            // as in the mouse branch.
             return new Vector2(
                 g_ScreenPointPrev[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].x, 
                 UnityEngine.Screen.height - g_ScreenPointPrev[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y - (UnityEngine.Screen.height - g_ScreenPoint[Boo.Lang.Runtime.RuntimeServices.UnboxInt32(ind)].y));

@@ -23,8 +23,8 @@ public class MyInputCS {
 	
 	public static bool b_usingMouse = false;
 	/// <summary>
-	/// Finger id bound to each slot. -1 means the slot has never been assigned. The mouse uses slot
-	/// 0 with id 0.
+	/// Finger id bound to each slot. -1 means no finger holds the slot. The mouse uses slot 0 with
+	/// id 0.
 	/// </summary>
 	public static int[]	n_fingerIDs;
 
@@ -81,6 +81,8 @@ public class MyInputCS {
 			// arrays hold this frame's.
 			g_KeyDownPrev[i] = g_KeyDown[i];
 			g_ScreenPointPrev[i] = g_ScreenPoint[i];
+			// A slot that was up through last frame frees its finger id for a new touch.
+			if (!g_KeyDown[i]) n_fingerIDs[i] = -1;
 		}
 		// Check Input
 		CheckInput();
@@ -115,6 +117,9 @@ public class MyInputCS {
 	
 	// checks for touch input
 	private static void CheckInput() {
+		// A touch ends mouse use, so touches are tracked again after a mouse press, including one
+		// simulated from a touch.
+		if (Input.touchCount > 0) b_usingMouse = false;
 		// Cycle through Touches
 		for (int i = 0; (i < Input.touchCount) && (i < g_MaxInputs); i++) {
 			// Touches beyond g_MaxInputs are ignored. Each touch is checked for begin, then move,
@@ -126,7 +131,7 @@ public class MyInputCS {
 		
 		
 		// With no mouse and no touches, every slot is cleared, including the previous-frame state.
-		// Finger ids are kept.
+		// Finger ids are freed at the next Update.
 		if (!b_usingMouse && Input.touchCount == 0) {
 			for (int i = 0; i < g_MaxInputs; i++) {
 				g_KeyDown[i] = false;
@@ -163,8 +168,8 @@ public class MyInputCS {
 		
 		if (Input.GetTouch(i).phase == TouchPhase.Began) {
 			for (int j = 0; j < g_MaxInputs; j++) {
-				// The first match wins: a slot never given a finger, or the slot already holding
-				// this fingerId.
+				// The first match wins: a slot with no finger, or the slot already holding this
+				// fingerId.
 				if ((!g_KeyDown[j] && n_fingerIDs[j] == -1) || n_fingerIDs[j] == Input.GetTouch(i).fingerId) {
 					g_KeyDown[j] = true;
 					n_fingerIDs[j] = Input.GetTouch(i).fingerId;
@@ -180,7 +185,7 @@ public class MyInputCS {
 		Touch c = Input.GetTouch(i);
 		if (c.phase == TouchPhase.Ended || c.phase == TouchPhase.Canceled) {
 			for (int j = 0; j < g_MaxInputs; j++) {
-				// A release clears the flags but leaves the finger id bound to the slot.
+				// A release clears the flags; the finger id stays bound until the next Update.
 				if (c.fingerId == n_fingerIDs[j]) { 
 					g_KeyDown[j] = false;
 					g_KeyDrag[j] = false;
