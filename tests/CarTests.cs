@@ -99,6 +99,7 @@ public class CarTests : SceneTest
         TouchAt(LeftX, SteerY, TouchPhase.Began);
         TouchAt(LeftX, SteerY, TouchPhase.Stationary);
         Assert.Equal(-17.5f, frontLeft.steerAngle);
+        Assert.Equal(-17.5f, car.FrontRightWheel.steerAngle);
         Assert.Equal("DriveLeft", car.animation.playing);
         TouchAt(LeftX, SteerY, TouchPhase.Ended);
 
@@ -106,6 +107,7 @@ public class CarTests : SceneTest
         TouchAt(RightX, SteerY, TouchPhase.Began, 1);
         TouchAt(RightX, SteerY, TouchPhase.Stationary, 1);
         Assert.Equal(35, frontLeft.steerAngle);
+        Assert.Equal(35, car.FrontRightWheel.steerAngle);
     }
 
     [Fact]

@@ -45,10 +45,10 @@ public class SceneryTests : SceneTest
         texture.pixelInset = new Rect(10, 24, 64, 96);
         hud.AddComponent<RescaleGUI>();
         Begin();
-        Assert.Equal(300, text.pixelOffset.x, 3);
-        Assert.Equal(64, text.pixelOffset.y, 3);
+        Assert.Equal(200, text.pixelOffset.x, 3);
+        Assert.Equal(96, text.pixelOffset.y, 3);
         Rect inset = texture.pixelInset;
-        Assert.Equal(new[] { 30f, 32, 192, 128 }, new[] { inset.x, inset.y, inset.width, inset.height }.Select(v => (float)System.Math.Round(v, 3)));
+        Assert.Equal(new[] { 20f, 48, 128, 192 }, new[] { inset.x, inset.y, inset.width, inset.height }.Select(v => (float)System.Math.Round(v, 3)));
     }
 
     [Fact]

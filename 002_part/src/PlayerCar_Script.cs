@@ -146,6 +146,7 @@ public class PlayerCar_Script : MonoBehaviour
 				// degrees. Below 15 m/s the full 35 applies, and from 300 m/s up the divisor stays
 				// at 20.
 				FrontLeftWheel.steerAngle = -35/Mathf.Clamp(rigidbody.velocity.magnitude/15,1,20);
+				FrontRightWheel.steerAngle = -35/Mathf.Clamp(rigidbody.velocity.magnitude/15,1,20);
 				if(carState != 1)
 				{
 					animationNode.CrossFade(leftName,animationFadeTime);
@@ -157,6 +158,7 @@ public class PlayerCar_Script : MonoBehaviour
 			rightButton = new MyButton(new Rect(Screen.width*0.11f,Screen.height*0.9f,Screen.width*0.1f,Screen.height*0.1f),"",mainButtonStyle,true,rightIMG,new ButtonCallback(delegate(MyButton e)
 			{	
 				FrontLeftWheel.steerAngle = 35/Mathf.Clamp(rigidbody.velocity.magnitude/15,1,20);
+				FrontRightWheel.steerAngle = 35/Mathf.Clamp(rigidbody.velocity.magnitude/15,1,20);
 				if(carState != 2)
 				{
 					animationNode.CrossFade(rightName,animationFadeTime);
