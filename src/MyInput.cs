@@ -38,8 +38,7 @@ public class MyInput : MonoBehaviour
         g_CollisionPoint = new Vector3[g_MaxInputs];
         g_CollisionHit = new RaycastHit[g_MaxInputs];
         n_fingerIDs = new int[g_MaxInputs];
-        var _g_MaxInputs = g_MaxInputs;
-        for (int i = 0; i < _g_MaxInputs; i++)
+        for (int i = 0; i < g_MaxInputs; i++)
         {
             g_KeyDown[i] = false;
             g_KeyDownPrev[i] = false;
@@ -72,8 +71,7 @@ public class MyInput : MonoBehaviour
     
     public virtual void Update()
     {
-        var _g_MaxInputs = g_MaxInputs;
-        for (int i = 0; i < _g_MaxInputs; i++)
+        for (int i = 0; i < g_MaxInputs; i++)
         {
             // Previous state has to be copied before CheckInput and CollectData overwrite the
             // current values, otherwise GetInputLocationDiff would always return zero.
@@ -84,8 +82,7 @@ public class MyInput : MonoBehaviour
             if (!g_KeyDown[i]) n_fingerIDs[i] = -1;
         }
         CheckInput();
-        var maxInputs = g_MaxInputs;
-        for (int i = 0; i < maxInputs; i++) CollectData(i);
+        for (int i = 0; i < g_MaxInputs; i++) CollectData(i);
     }
 
     public virtual void CheckMouseInput()
@@ -126,8 +123,7 @@ public class MyInput : MonoBehaviour
         // stays set until a touch arrives.
         if (!b_usingMouse && Input.touchCount == 0)
         {
-            var maxInputs = g_MaxInputs;
-            for (int i = 0; i < maxInputs; i++)
+            for (int i = 0; i < g_MaxInputs; i++)
             {
                 g_KeyDown[i] = false;
                 g_KeyDownPrev[i] = false;
@@ -166,11 +162,9 @@ public class MyInput : MonoBehaviour
 
     public virtual void CheckTouchDown(int i)
     {
-        int j;
         if (Input.GetTouch(i).phase == TouchPhase.Began)
         {
-            j = 0;
-            for (; j < g_MaxInputs; j++)
+            for (int j = 0; j < g_MaxInputs; j++)
             {
                 // A slot is taken only if it is free (not down and no finger id) or already
                 // belongs to this finger. If all slots are held by other fingers, the touch is
@@ -217,10 +211,10 @@ public class MyInput : MonoBehaviour
     {
         if (!b_usingMouse)
         {
-            int touchCounter = FindInputIndexGivenArrayID(i);
-            if (touchCounter != -666)
+            int inputIndex = FindInputIndexGivenArrayID(i);
+            if (inputIndex != -666)
             {
-                g_ScreenPoint[i] = Input.GetTouch(touchCounter).position;
+                g_ScreenPoint[i] = Input.GetTouch(inputIndex).position;
             }
         }
         else
