@@ -13,25 +13,23 @@ public class RescaleGUI : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        if ((bool)gameObject.guiText)
+        if (gameObject.guiText)
         {
             // A zero offset gives an infinite divisor, so the scaled value becomes 0. The divisor
             // pairs 960 with x and 640 with y, as on the screen.
-            float newHeight = 960.0f / guiText.pixelOffset.x;
-            float newWidth = 640.0f / guiText.pixelOffset.y;
-            Vector2 temp = new Vector2(Screen.width / newHeight, Screen.height / newWidth);
-            guiText.pixelOffset = temp;
+            float xDivisor = 960.0f / guiText.pixelOffset.x;
+            float yDivisor = 640.0f / guiText.pixelOffset.y;
+            guiText.pixelOffset = new Vector2(Screen.width / xDivisor, Screen.height / yDivisor);
         }
-        if ((bool)gameObject.guiTexture)
+        if (gameObject.guiTexture)
         {
             // Each inset component is scaled as Screen size × component / layout size, with the
             // same 960-for-x and 640-for-y pairing.
-            float newHeight = 960.0f / guiTexture.pixelInset.x;
-            float newWidth = 640.0f / guiTexture.pixelInset.y;
-            float newHeight2 = 960.0f / guiTexture.pixelInset.width;
-            float newWidth2 = 640.0f / guiTexture.pixelInset.height;
-            Rect temp = new Rect(Screen.width / newHeight, Screen.height / newWidth, Screen.width / newHeight2, Screen.height / newWidth2);
-            guiTexture.pixelInset = temp;
+            float xDivisor = 960.0f / guiTexture.pixelInset.x;
+            float yDivisor = 640.0f / guiTexture.pixelInset.y;
+            float widthDivisor = 960.0f / guiTexture.pixelInset.width;
+            float heightDivisor = 640.0f / guiTexture.pixelInset.height;
+            guiTexture.pixelInset = new Rect(Screen.width / xDivisor, Screen.height / yDivisor, Screen.width / widthDivisor, Screen.height / heightDivisor);
         }
     }
 
