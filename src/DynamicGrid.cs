@@ -74,7 +74,6 @@ public class DynamicGrid {
         else {
             gameObj.AddComponent(typeof(BoxCollider));
         }
-        var col = gameObj.GetComponent<MeshFilter>();
-        col.mesh = mesh;
+        gameObj.GetComponent<MeshFilter>().mesh = mesh;
     }
 }
