@@ -48,7 +48,7 @@ public class PlayerCar_Script : MonoBehaviour
 	public Transform rootTransform;
 	//------------------
 	//for smoothing out the accelerometer
-	private float sampleRate = 0.033333335f;
+	private float sampleRate = 1 / 30.0f;
 	private float sampleTime;
 	private UnityScript.Lang.Array frames;
 	private bool USE_PHYSICS = false;
